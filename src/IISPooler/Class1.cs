@@ -31,20 +31,20 @@ namespace WakeUpIIS
 
 				DirectoryEntry site1 = new DirectoryEntry();
 				DirectoryEntry pool1 = new DirectoryEntry();
-				Boolean b=false;
+				Boolean poolSelected=false;
 
 				if(args[0].ToLower() == "-siteid")
 				{
 					site1 = new DirectoryEntry("IIS://LocalHost/W3svc/"+args[1]+"/ROOT");
 					pool1 = new DirectoryEntry("IIS://localhost/w3svc/AppPools/" + site1.Properties["AppPoolId"].Value.ToString());
 					Console.WriteLine("要处理的应用程序池为：" + site1.Properties["AppPoolId"].Value.ToString());
-					b = true;
+					poolSelected = true;
 				}
 				else if(args[0].ToLower() == "-poolname")
 				{
 					Console.WriteLine("要处理的应用程序池为：" + args[1]);
 					pool1 = new DirectoryEntry("IIS://localhost/w3svc/AppPools/" + args[1]);
-					b = true;
+					poolSelected = true;
 				}
 				else
 				{
@@ -59,7 +59,7 @@ namespace WakeUpIIS
 					Console.WriteLine("WakeUpIIS -poolname DefaultAppPool -r");
 				}
 
-				if(b)
+				if(poolSelected)
 				{
 					if(args[2].ToLower() == "-s")
 					{
